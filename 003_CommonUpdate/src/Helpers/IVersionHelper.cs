@@ -1,0 +1,7 @@
+namespace Common.Update.Helpers
+{
+    public interface IVersionHelper
+    {
+        bool IsVersionActual(string version);
+    }
+}

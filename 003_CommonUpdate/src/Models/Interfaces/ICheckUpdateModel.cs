@@ -1,0 +1,7 @@
+namespace Common.Update.Models.Interfaces
+{
+    public interface ICheckUpdateModel
+    {
+        void FinishUpdating();
+    }
+}

@@ -1,0 +1,12 @@
+namespace Common.Update.Models.Interfaces
+{
+    public interface IUpdateDescriptionModel
+    {
+        string GetUpdateVersion();
+        string GetUpdateDecription();
+        string GetAppName();
+
+        void InstallUpdate();
+        void RemindLater();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Update.Models.Interfaces
+{
+    public interface IUpdatedModel
+    {
+        void FinishUpdating();
+        string GetApplicationVersion();
+        string GetApplicationName();
+    }
+}

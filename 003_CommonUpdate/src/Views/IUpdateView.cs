@@ -1,0 +1,7 @@
+namespace Common.Update.Views
+{
+    public interface IUpdateView
+    {
+        void ShowDialog(bool canShowAsDialog = false);
+    }
+}

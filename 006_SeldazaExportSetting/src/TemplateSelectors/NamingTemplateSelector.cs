@@ -1,0 +1,40 @@
+using Common.ImageExport.Enums.NamingEnums;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Seldaza.ExportSetting.TemplateSelectors
+{
+    public class NamingTemplateSelector : DataTemplateSelector
+    {
+        public DataTemplate CounterDataTemplate { get; set; }
+        public DataTemplate TextDataTemplate { get; set; }
+        public DataTemplate TimestampDataTemplate { get; set; }
+        public DataTemplate EmptyDataTemplate { get; set; }
+
+        /// <summary>
+        /// The item is the bound NamingEnum value; a non-null item of another type throws on the
+        /// cast.
+        /// </summary>
+        public override DataTemplate SelectTemplate(object item, DependencyObject container)
+        {
+            if (item == null)
+            {
+                return EmptyDataTemplate;
+            }
+
+            // Prefix, None and the counter-sequence modes have no extra input and get the empty
+            // template.
+            switch ((NamingEnum)item)
+            {
+                case NamingEnum.Counter:
+                    return CounterDataTemplate;
+                case NamingEnum.Custom:
+                    return TextDataTemplate;
+                case NamingEnum.Timestamp:
+                    return TimestampDataTemplate;
+                default:
+                    return EmptyDataTemplate;
+            }
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using Common.ImageExport.Enums;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Seldaza.ExportSetting.TemplateSelectors
+{
+    public class ResizeTemplateSelector : DataTemplateSelector
+    {
+        public DataTemplate EdgeDataTemplate { get; set; }
+        public DataTemplate DimentionDataTemplate { get; set; }
+        public DataTemplate EmptyDataTemplate { get; set; }
+
+        /// <summary>
+        /// Edge and Shorter both take a single length; Dimensions takes long and short sides.
+        /// </summary>
+        public override DataTemplate SelectTemplate(object item, DependencyObject container)
+        {
+            if (item == null)
+            {
+                return EmptyDataTemplate;
+            }
+
+            // Matches IsSizeValid: the same two modes share one value.
+            switch ((ResizeEnum)item)
+            {
+                case ResizeEnum.Edge:
+                case ResizeEnum.Shorter:
+                    return EdgeDataTemplate;
+                case ResizeEnum.Dimensions:
+                    return DimentionDataTemplate;
+                default:
+                    return EmptyDataTemplate;
+            }
+        }
+    }
+}

@@ -1,13 +1,8 @@
 using Common.Core;
 using Common.ImageLoader;
 using Common.ImageLogic;
-using Common.ImageLogic.Extensions;
 using Common.Infrastructure;
 using Common.Infrastructure.Enums;
-using Common.Infrastructure.Enums.APIEnums;
-using Common.Infrastructure.Evaluation;
-using Common.Infrastructure.Extensions;
-using Common.Infrastructure.HelperClases;
 using Common.Infrastructure.ImageLogics;
 using Common.Infrastructure.Interfaces;
 using Common.Infrastructure.Tools;
@@ -20,15 +15,13 @@ using Common.Tracking.Trackers;
 using Common.Update;
 using Common.Update.Models;
 using MiplWrapper;
-using Seldaza.UI.Core;
-using Seldaza.UI.Infrastructure.Controls.Dialog;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using NorviTo.Helpers;
-using NorviTo.Models;
+using Seldaza.ImportMore.Models;
 
 namespace NorviTo
 {

@@ -10,5 +10,7 @@ namespace Common.ImageExport.Enums
         Facebook,
         Twitter,
         Email,
+        CanceledByUser,
+        Paid,
     }
 }

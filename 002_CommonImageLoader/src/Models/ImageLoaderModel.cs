@@ -79,12 +79,12 @@ namespace Common.ImageLoader.Models
             return GerProcessedImage(path, loader, token, imageSizeToCalculation, amount);
         }
 
-        internal FullImage GetProcessedImage(string correctPath, CancellationToken token, int imageWidth, int imageHeight)
+        internal FullImage GetProcessedImage(string correctPath, CancellationToken token, int imageWidth, int imageHeight, double amount = 1)
         {
             var imageSizeToCalculation = new Size(imageWidth, imageHeight);
             var loader = new Common.Core.ImageLoader(correctPath, imageSizeToCalculation, true, false);
 
-            return GerProcessedImage(correctPath, loader, token, imageSizeToCalculation);
+            return GerProcessedImage(correctPath, loader, token, imageSizeToCalculation, amount);
         }
 
         internal string GetDefaultErrorText()

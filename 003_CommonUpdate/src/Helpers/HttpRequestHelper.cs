@@ -40,7 +40,7 @@ namespace Common.Update.Helpers
             var appName = AppTools.GetName().Replace(" ", string.Empty);
 
             InstallFileName = $"{appName}_Setup.exe";
-            ServerUri = $"https://updates.example/win/{appName}";
+            ServerUri = $"{Properties.Settings.Default.UpdateServerUri}/{appName}";
         }
 
         public void DownloadApplicationAsync()

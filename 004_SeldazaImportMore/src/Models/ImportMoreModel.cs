@@ -15,7 +15,7 @@ namespace Seldaza.ImportMore.Models
     /// <summary>
     /// Bridges app-wide events and the importer to the view model through callback fields.
     /// </summary>
-    class ImportMoreModel
+    public class ImportMoreModel
     {
         #region Fields
 

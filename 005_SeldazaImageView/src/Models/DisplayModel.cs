@@ -12,7 +12,6 @@ using Common.Infrastructure.Events.CommonEvents.StyleSelectorEvents;
 using Common.Infrastructure.ImageLogics;
 using Common.Infrastructure.Interfaces;
 using Common.Plugin;
-using Common.Plugin.DataModels;
 using Common.Settings;
 using Seldaza.ExportSetting;
 using Seldaza.UI.Controls.StyleSelector.ViewModels;
@@ -64,6 +63,8 @@ namespace Seldaza.ImageView.Models
 
 			fullImage.ProcessAmount = processAmount;
 			StateHelper.AddProcessAmountForImage(fullImage.OriginalUri.OriginalString, fullImage.ProcessAmount);
+			// The preview is rendered again at the new strength.
+			SelectImage(fullImage, false);
 		}
 
 		public double GetProcessAmount()

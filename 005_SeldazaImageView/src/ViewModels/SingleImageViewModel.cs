@@ -7,7 +7,7 @@ using System.Windows.Media.Imaging;
 using Common.ImageExport;
 using Common.ImageExport.Enums;
 using Common.Infrastructure;
-using Common.ImageLogic.ImageLogics;
+using ImageContainer = Common.ImageLogic.ImageLogics.ImageContainer;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageLogics;
 using Common.ImageLogic;

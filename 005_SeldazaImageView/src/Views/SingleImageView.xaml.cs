@@ -1,6 +1,9 @@
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
+using Common.Infrastructure.Events;
+using Common.Infrastructure.Events.CommonEvents;
 using Seldaza.ImageView.ViewModels;
 
 namespace Seldaza.ImageView.Views
@@ -39,6 +42,12 @@ namespace Seldaza.ImageView.Views
 			// Marks the click handled so it does not bubble past the export button list to the
 			// controls beneath it.
 			e.Handled = true;
+		}
+
+		private void OnSizeChanged(object sender, SizeChangedEventArgs e)
+		{
+			// The import-more button decides from this width whether it fits beside the photo.
+			EventContainer.EventInstance.EventAggregator.GetEvent<SingleImageSizeChanged>().Publish(e.NewSize.Width);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-using Common.ImageExport.Enums.NamingEnums;
+using static Common.ImageExport.Enums.NamingEnums;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,24 +15,24 @@ namespace Seldaza.ExportSetting.Converters
         {
             switch ((BaseNamingEnum)value)
             {
-                case BaseNamingEnum.FileBaseName:
-                case BaseNamingEnum.SpecifiedName:
-                case BaseNamingEnum.OriginalName:
+                case BaseNamingEnum.PREFIX:
+                case BaseNamingEnum.BASE:
+                case BaseNamingEnum.SUFFIX:
                     return new List<NamingEnum>()
                     {
-                        NamingEnum.None,
-                        NamingEnum.Prefix,
-                        NamingEnum.Custom,
-                        NamingEnum.Counter,
-                        NamingEnum.Timestamp
+                        NamingEnum.NONE,
+                        NamingEnum.FILE_NAME,
+                        NamingEnum.CUSTOM_TEXT,
+                        NamingEnum.COUNTER,
+                        NamingEnum.TIMESTAMP
                     };
                 // A sequence name allows only counter placements.
-                case BaseNamingEnum.SequenceName:
+                case BaseNamingEnum.LETTERS:
                     return new List<NamingEnum>()
                     {
-                        NamingEnum.CounterPrefix,
-                        NamingEnum.CounterOnly,
-                        NamingEnum.CounterSuffix
+                        NamingEnum.LEAVE_AS_IT_IS,
+                        NamingEnum.UPPER_CASE,
+                        NamingEnum.LOWER_CASE
                     };
                 // An unknown value yields null, so the bound list shows no items.
                 default:

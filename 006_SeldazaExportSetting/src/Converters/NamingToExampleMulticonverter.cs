@@ -1,6 +1,6 @@
 using Common.ImageExport.DataModels;
 using Common.ImageExport.Enums;
-using Common.ImageExport.Enums.NamingEnums;
+using static Common.ImageExport.Enums.NamingEnums;
 using Common.ImageExport.Helpers;
 using System;
 using System.Globalization;

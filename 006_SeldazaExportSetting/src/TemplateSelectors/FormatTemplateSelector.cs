@@ -22,12 +22,12 @@ namespace Seldaza.ExportSetting.TemplateSelectors
 
             switch ((FormatEnum)item)
             {
-                case FormatEnum.Jpeg:
+                case FormatEnum.JPEG:
                     return JpegDataTemplate;
-                case FormatEnum.Tiff:
+                case FormatEnum.TIFF:
                     return TiffDataTemplate;
                 // PNG reuses the JPEG template.
-                case FormatEnum.Png:
+                case FormatEnum.PNG:
                     return JpegDataTemplate;
                 default:
                     return EmptyDataTemplate;

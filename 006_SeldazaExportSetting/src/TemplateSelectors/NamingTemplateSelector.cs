@@ -1,4 +1,4 @@
-using Common.ImageExport.Enums.NamingEnums;
+using static Common.ImageExport.Enums.NamingEnums;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -26,11 +26,11 @@ namespace Seldaza.ExportSetting.TemplateSelectors
             // template.
             switch ((NamingEnum)item)
             {
-                case NamingEnum.Counter:
+                case NamingEnum.COUNTER:
                     return CounterDataTemplate;
-                case NamingEnum.Custom:
+                case NamingEnum.CUSTOM_TEXT:
                     return TextDataTemplate;
-                case NamingEnum.Timestamp:
+                case NamingEnum.TIMESTAMP:
                     return TimestampDataTemplate;
                 default:
                     return EmptyDataTemplate;

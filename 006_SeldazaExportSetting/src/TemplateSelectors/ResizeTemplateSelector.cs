@@ -23,10 +23,10 @@ namespace Seldaza.ExportSetting.TemplateSelectors
             // Matches IsSizeValid: the same two modes share one value.
             switch ((ResizeEnum)item)
             {
-                case ResizeEnum.Edge:
-                case ResizeEnum.Shorter:
+                case ResizeEnum.LONG_EDGE:
+                case ResizeEnum.SHORT_EDGE:
                     return EdgeDataTemplate;
-                case ResizeEnum.Dimensions:
+                case ResizeEnum.DIMENSIONS:
                     return DimentionDataTemplate;
                 default:
                     return EmptyDataTemplate;

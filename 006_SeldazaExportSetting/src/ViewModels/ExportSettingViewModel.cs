@@ -1,8 +1,8 @@
 using Common.ImageExport.DataModels;
 using Common.ImageExport.Enums;
-using Common.ImageExport.Enums.NamingEnums;
+using static Common.ImageExport.Enums.NamingEnums;
 using Common.ImageExport.Helpers;
-using Common.ImageLogic.ImageLogics;
+using ImageContainer = Common.ImageLogic.ImageLogics.ImageContainer;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.ImageLogics;
 using Common.Infrastructure.Interfaces;
@@ -370,21 +370,21 @@ namespace Seldaza.ExportSetting.ViewModels
 
             var temp = CurrentPreset.Clone();
             temp.CanOverwrite = false;
-            temp.ColorProfile = ProfileEnum.SRGB;
-            temp.Resize = ResizeEnum.NoResizing;
+            temp.ColorProfile = ProfileEnum.sRGB;
+            temp.Resize = ResizeEnum.ORIGINAL;
             temp.CustomName = FileName;
 
             // Both branches force SpecifiedName; only the suffix mode depends on whether a file
             // name exists.
             if (string.IsNullOrEmpty(FileName))
             {
-                temp.Naming = NamingEnum.None;
-                temp.BaseNaming = BaseNamingEnum.SpecifiedName;
+                temp.Naming = NamingEnum.NONE;
+                temp.BaseNaming = BaseNamingEnum.BASE;
             }
             else
             {
-                temp.Naming = NamingEnum.Custom;
-                temp.BaseNaming = BaseNamingEnum.SpecifiedName;
+                temp.Naming = NamingEnum.CUSTOM_TEXT;
+                temp.BaseNaming = BaseNamingEnum.BASE;
             }
 
             _exportSettingModel.ContinueExport(temp);
@@ -399,7 +399,7 @@ namespace Seldaza.ExportSetting.ViewModels
 
             // This changes CurrentPreset itself, so the overwritten CustomName is saved as the
             // last settings too.
-            if (CurrentPreset.Naming != NamingEnum.Custom)
+            if (CurrentPreset.Naming != NamingEnum.CUSTOM_TEXT)
             {
                 CurrentPreset.CustomName = FileName;
             }

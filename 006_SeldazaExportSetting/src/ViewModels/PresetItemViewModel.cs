@@ -1,5 +1,5 @@
 using Common.ImageExport.Enums;
-using Common.ImageExport.Enums.NamingEnums;
+using static Common.ImageExport.Enums.NamingEnums;
 using Common.MVVM;
 using System;
 using System.Linq.Expressions;
@@ -70,15 +70,15 @@ namespace Seldaza.ExportSetting.ViewModels
             DimensionLong = 900;
             Counter = "0";
 
-            BaseNaming = BaseNamingEnum.FileBaseName;
-            ColorProfile = ProfileEnum.SRGB;
-            Format = FormatEnum.Jpeg;
+            BaseNaming = BaseNamingEnum.PREFIX;
+            ColorProfile = ProfileEnum.sRGB;
+            Format = FormatEnum.JPEG;
             // Quality is set after the fields default to zero; 80 lies in range and is stored
             // unchanged.
             Quality = 80;
-            Resize = ResizeEnum.NoResizing;
-            Depth = DepthEnum.BPPC8;
-            Compression = CompressionEnum.Small;
+            Resize = ResizeEnum.ORIGINAL;
+            Depth = DepthEnum._8_Bits;
+            Compression = CompressionEnum.NONE;
 
             // The constructor sets MaxEdge, but Clone does not copy it, so a clone gets the same
             // constant from its own constructor.
@@ -460,12 +460,12 @@ namespace Seldaza.ExportSetting.ViewModels
         {
             switch (Resize)
             {
-                case ResizeEnum.NoResizing:
+                case ResizeEnum.ORIGINAL:
                     return true;
-                case ResizeEnum.Edge:
-                case ResizeEnum.Shorter:
+                case ResizeEnum.LONG_EDGE:
+                case ResizeEnum.SHORT_EDGE:
                     return Edge <= _maxEdge;
-                case ResizeEnum.Dimensions:
+                case ResizeEnum.DIMENSIONS:
                     return DimensionLong <= _maxEdge && DimensionShort <= _maxEdge;
                 default:
                     return true;

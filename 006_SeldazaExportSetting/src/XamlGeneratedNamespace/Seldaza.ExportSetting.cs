@@ -1,63 +1,5 @@
 #pragma warning disable 1591
 
-namespace XamlGeneratedNamespace {
-    
-    
-    /// <summary>
-    /// GeneratedInternalTypeHelper
-    /// </summary>
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-    public sealed class GeneratedInternalTypeHelper : System.Windows.Markup.InternalTypeHelper {
-        
-        /// <summary>
-        /// CreateInstance
-        /// </summary>
-        protected override object CreateInstance(global::System.Type type, global::System.Globalization.CultureInfo culture) {
-            // Allows XAML to create types with non-public constructors, which plain XAML loading
-            // cannot reach.
-            return global::System.Activator.CreateInstance(type, ((global::System.Reflection.BindingFlags)((((global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public) 
-                            | global::System.Reflection.BindingFlags.NonPublic) 
-                            | global::System.Reflection.BindingFlags.CreateInstance))), null, null, culture);
-        }
-        
-        /// <summary>
-        /// GetPropertyValue
-        /// </summary>
-        protected override object GetPropertyValue(global::System.Reflection.PropertyInfo propertyInfo, object target, global::System.Globalization.CultureInfo culture) {
-            return propertyInfo.GetValue(target, global::System.Reflection.BindingFlags.Default, null, null, culture);
-        }
-        
-        /// <summary>
-        /// SetPropertyValue
-        /// </summary>
-        protected override void SetPropertyValue(global::System.Reflection.PropertyInfo propertyInfo, object target, object value, global::System.Globalization.CultureInfo culture) {
-            propertyInfo.SetValue(target, value, global::System.Reflection.BindingFlags.Default, null, null, culture);
-        }
-        
-        /// <summary>
-        /// CreateDelegate
-        /// </summary>
-        protected override global::System.Delegate CreateDelegate(global::System.Type delegateType, object target, string handler) {
-            // Calls _CreateDelegate on the target by name through reflection. The method name and
-            // its parameter list must stay exactly as they are.
-            return ((global::System.Delegate)(target.GetType().InvokeMember("_CreateDelegate", ((global::System.Reflection.BindingFlags)(((global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.NonPublic) 
-                            | global::System.Reflection.BindingFlags.InvokeMethod))), null, target, new object[] {
-                        delegateType,
-                        handler})));
-        }
-        
-        /// <summary>
-        /// AddEventHandler
-        /// </summary>
-        protected override void AddEventHandler(global::System.Reflection.EventInfo eventInfo, object target, global::System.Delegate handler) {
-            eventInfo.AddEventHandler(target, handler);
-        }
-    }
-}
-
-
 namespace Seldaza.ExportSetting {
     
     
@@ -117,13 +59,7 @@ namespace Seldaza.ExportSetting.Views {
     /// <summary>
     /// ExportSettingView
     /// </summary>
-    public class ExportSettingView : Seldaza.UI.Controls.CustomWindow, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
-        
-        internal Seldaza.ExportSetting.Views.ExportSettingView view;
-        
-        internal Seldaza.ExportSetting.Views.SimpleSettingView simpleSettingView;
-        
-        private bool _contentLoaded;
+    public partial class ExportSettingView : Seldaza.UI.Controls.CustomWindow {
         
         /// <summary>
         /// ExportSettingView
@@ -157,72 +93,30 @@ namespace Seldaza.ExportSetting.Views {
         private void OnCancel(object sender, RoutedEventArgs e) {
             base.Close();
         }
-        
+
         /// <summary>
-        /// InitializeComponent
+        /// The simple view's Advanced and Cancel buttons lead to this window's handlers.
         /// </summary>
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Seldaza.ExportSetting;component/views/exportsettingview.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\Views\ExportSettingView.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
+        private void OnLoaded(object sender, RoutedEventArgs e) {
+            simpleSettingView.AdvansedClick += OnAdvanced;
+            simpleSettingView.CancelClick += OnCancel;
         }
-        
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        internal System.Delegate _CreateDelegate(System.Type delegateType, string handler) {
-            return global::System.Delegate.CreateDelegate(delegateType, this, handler);
-        }
-        
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            // The connection ids match the numbering in ExportSettingView.xaml. Id 2 is wired up
-            // through IStyleConnector instead.
-            switch (connectionId)
-            {
-            case 1:
-            this.view = ((Seldaza.ExportSetting.Views.ExportSettingView)(target));
 
-            #line 26 "..\..\..\Views\ExportSettingView.xaml"
-            this.view.Loaded += new System.Windows.RoutedEventHandler(this.OnLoaded);
-
-            #line default
-            #line hidden
-            return;
-            case 3:
-            this.simpleSettingView = ((Seldaza.ExportSetting.Views.SimpleSettingView)(target));
-            return;
+        /// <summary>
+        /// The window has no system title bar, so it is dragged by its title area.
+        /// </summary>
+        private void OnMouseDown(object sender, MouseButtonEventArgs e) {
+            if (e.ChangedButton == MouseButton.Left) {
+                base.DragMove();
             }
-            // An unknown id marks the content as loaded, so InitializeComponent will not reload
-            // it.
-            this._contentLoaded = true;
         }
-        
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IStyleConnector.Connect(int connectionId, object target) {
-            // A Grid created from a style or template gets its MouseDown handler here, once for
-            // each instance created.
-            if ((connectionId == 2)) {
-                
-                #line 32 "..\..\..\Views\ExportSettingView.xaml"
-                ((System.Windows.Controls.Grid)(target)).MouseDown += new System.Windows.Input.MouseButtonEventHandler(this.OnMouseDown);
-                
-                #line default
-                #line hidden
+
+        /// <summary>
+        /// Both preset lists show SelectedPreset; choosing in either of them selects that preset.
+        /// </summary>
+        private void OnPresetSelectionChanged(object sender, SelectionChangedEventArgs e) {
+            if (e.AddedItems.Count > 0) {
+                ((ExportSettingViewModel)base.DataContext).SelectedPreset = (PresetItemViewModel)e.AddedItems[0];
             }
         }
     }
@@ -230,33 +124,11 @@ namespace Seldaza.ExportSetting.Views {
     /// <summary>
     /// SimpleSettingView
     /// </summary>
-    public class SimpleSettingView : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector {
+    public partial class SimpleSettingView : System.Windows.Controls.UserControl {
         
         public event RoutedEventHandler AdvansedClick;
 
         public event RoutedEventHandler CancelClick;
-        
-        internal SimpleSettingView view;
-        
-        internal System.Windows.Controls.TextBlock SaveToTextBlock;
-        
-        internal System.Windows.Controls.Border SaveAsBorder;
-        
-        internal System.Windows.Controls.TextBox SaveToTextBox;
-        
-        internal System.Windows.Controls.Button BrowseButton;
-        
-        internal System.Windows.Controls.TextBlock FileNameTextBlock;
-        
-        internal System.Windows.Controls.Border FileNameBorder;
-        
-        internal System.Windows.Controls.TextBox FileNameTextBox;
-        
-        internal System.Windows.Controls.TextBlock FormatTextBlock;
-        
-        internal System.Windows.Controls.ComboBox FormatComboBox;
-        
-        private bool _contentLoaded;
         
         /// <summary>
         /// SimpleSettingView
@@ -273,90 +145,6 @@ namespace Seldaza.ExportSetting.Views {
 
         private void OnAdvanced(object sender, RoutedEventArgs e) {
             AdvansedClick?.Invoke(sender, e);
-        }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Seldaza.ExportSetting;component/views/simplesettingview.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\Views\SimpleSettingView.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        internal System.Delegate _CreateDelegate(System.Type delegateType, string handler) {
-            return global::System.Delegate.CreateDelegate(delegateType, this, handler);
-        }
-        
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            // The ids follow the order in SimpleSettingView.xaml. Ids 11 and 12 are the Advanced
-            // and Cancel buttons.
-            switch (connectionId)
-            {
-            case 1:
-            this.view = ((Seldaza.ExportSetting.Views.SimpleSettingView)(target));
-            return;
-            case 2:
-            this.SaveToTextBlock = ((System.Windows.Controls.TextBlock)(target));
-            return;
-            case 3:
-            this.SaveAsBorder = ((System.Windows.Controls.Border)(target));
-            return;
-            case 4:
-            this.SaveToTextBox = ((System.Windows.Controls.TextBox)(target));
-            return;
-            case 5:
-            this.BrowseButton = ((System.Windows.Controls.Button)(target));
-            return;
-            case 6:
-            this.FileNameTextBlock = ((System.Windows.Controls.TextBlock)(target));
-            return;
-            case 7:
-            this.FileNameBorder = ((System.Windows.Controls.Border)(target));
-            return;
-            case 8:
-            this.FileNameTextBox = ((System.Windows.Controls.TextBox)(target));
-            return;
-            case 9:
-            this.FormatTextBlock = ((System.Windows.Controls.TextBlock)(target));
-            return;
-            case 10:
-            this.FormatComboBox = ((System.Windows.Controls.ComboBox)(target));
-            return;
-            case 11:
-            
-            #line 202 "..\..\..\Views\SimpleSettingView.xaml"
-            ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.OnAdvanced);
-            
-            #line default
-            #line hidden
-            return;
-            case 12:
-            
-            #line 203 "..\..\..\Views\SimpleSettingView.xaml"
-            ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.OnCancel);
-            
-            #line default
-            #line hidden
-            return;
-            }
-            this._contentLoaded = true;
         }
     }
 }
@@ -479,6 +267,7 @@ namespace Seldaza.ExportSetting.Models {
             // AppTools.GetName().
             string appData = global::System.Environment.GetFolderPath(global::System.Environment.SpecialFolder.ApplicationData);
             this._settingsDirectory = global::System.IO.Path.Combine(appData, AppTools.GetName());
+            Directory.CreateDirectory(this._settingsDirectory);
             // Both paths are fixed when the object is built, so every instance reads and writes
             // the same two files.
             this._presetDataFilePath = this.GetSettingsFilePath(UserPresetModel._userDataFileName);
@@ -525,8 +314,7 @@ namespace Seldaza.ExportSetting.Models {
         }
         
         /// <summary>
-        /// Returns false when any step fails, including when the settings directory does not exist,
-        /// since nothing here creates it. File.Delete does not throw when the file is already
+        /// Returns false when any step fails. File.Delete does not throw when the file is already
         /// missing.
         /// </summary>
         private bool SaveData<T>(T data, string path) {
@@ -553,7 +341,7 @@ namespace Seldaza.ExportSetting.Models {
 
 namespace Seldaza.ExportSetting.Factories {
     using Common.ImageExport.Enums;
-    using Common.ImageExport.Enums.NamingEnums;
+    using static Common.ImageExport.Enums.NamingEnums;
     using Common.Localization;
     using Seldaza.ExportSetting.ViewModels;
     using System;
@@ -575,21 +363,21 @@ namespace Seldaza.ExportSetting.Factories {
         public List<PresetItemViewModel> GetDefaultPresetCollection() {
             List<PresetItemViewModel> defaultPresetCollection = new List<PresetItemViewModel>() {
                     new PresetItemViewModel("WEB JPEG") {
-                            BaseNaming=BaseNamingEnum.KEEP_ORIGINAL,
-                            Naming=NamingEnum.ORIGINAL,
+                            BaseNaming=BaseNamingEnum.BASE,
+                            Naming=NamingEnum.NONE,
                             Format=FormatEnum.JPEG,
                             Quality=87,
                             ColorProfile=ProfileEnum.sRGB,
-                            Resize=ResizeEnum.LONGEST_EDGE,
+                            Resize=ResizeEnum.LONG_EDGE,
                             Edge=1200,
                             IsNotEnlarge=true},
                     new PresetItemViewModel("FOR EMAIL".Translate()) {
-                            BaseNaming=BaseNamingEnum.KEEP_ORIGINAL,
-                            Naming=NamingEnum.ORIGINAL,
+                            BaseNaming=BaseNamingEnum.BASE,
+                            Naming=NamingEnum.NONE,
                             Format=FormatEnum.JPEG,
                             Quality=70,
                             ColorProfile=ProfileEnum.sRGB,
-                            Resize=ResizeEnum.LONGEST_EDGE,
+                            Resize=ResizeEnum.LONG_EDGE,
                             Edge=500,
                             IsNotEnlarge=true,
                     }};
@@ -601,7 +389,7 @@ namespace Seldaza.ExportSetting.Factories {
 
 namespace Seldaza.ExportSetting.ViewModels {
     using Common.ImageExport.Enums;
-    using Common.ImageExport.Enums.NamingEnums;
+    using static Common.ImageExport.Enums.NamingEnums;
     using Common.MVVM;
     using System;
     using System.Collections.Generic;

@@ -1,0 +1,9 @@
+namespace Seldaza.UI.Controls.Enums
+{
+    public enum ExportButtonsEnum
+    {
+        Disk,
+        Facebook,
+        Twitter,
+    }
+}

@@ -1,0 +1,9 @@
+using Common.Infrastructure.Interfaces;
+using Prism.Events;
+
+namespace Common.Infrastructure.Events.CommonEvents.ImageProcessingEvents
+{
+    public class ImageProcessFinish : PubSubEvent<IFullImage> { }
+
+    public class ImageSizeChanged : PubSubEvent<System.Windows.Size> { }
+}

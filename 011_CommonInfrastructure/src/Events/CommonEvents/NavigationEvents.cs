@@ -1,0 +1,19 @@
+using Common.Infrastructure.Enums;
+using Prism.Events;
+
+namespace Common.Infrastructure.Events.CommonEvents.NavigationEvents
+{
+    public class NavigateToModule : PubSubEvent<NavigateModuleNamesEnum> { }
+
+    public class CloseMainWindow : PubSubEvent<CloseWindowEnum> { }
+
+    public class HideSecondaryWindow : PubSubEvent { }
+
+    public class ShowMainContent : PubSubEvent { }
+
+    public class HideMainContent : PubSubEvent { }
+
+    public class ControlVisibilitydChanged : PubSubEvent<bool> { }
+
+    public class ControlEnabledChanged : PubSubEvent<bool> { }
+}

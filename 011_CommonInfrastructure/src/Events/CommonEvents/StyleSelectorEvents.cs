@@ -1,0 +1,12 @@
+using Prism.Events;
+
+namespace Common.Infrastructure.Events.CommonEvents.StyleSelectorEvents
+{
+    public class StyleContainerOpen : PubSubEvent { }
+
+    public class StyleContainerClose : PubSubEvent { }
+
+    public class StyleApply : PubSubEvent<object> { }
+
+    public class StyleCancel : PubSubEvent<object> { }
+}

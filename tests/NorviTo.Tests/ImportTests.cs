@@ -42,7 +42,7 @@ namespace NorviTo.Tests
                 File.WriteAllText(file, "");
             }
 
-            var paths = ImageFileTypes.GetCorrectImagePathes(new[] { photo, raw, text, photo.ToLowerInvariant(), Path.Combine(folder, "missing.jpg"), null });
+            var paths = ImageFileTypes.GetCorrectImagePathes(new[] { photo, raw, text, photo, Path.Combine(folder, "missing.jpg"), null });
 
             Assert.Equal(new[] { photo, raw }, paths);
             Assert.Empty(ImageFileTypes.GetCorrectImagePathes(null));

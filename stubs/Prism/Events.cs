@@ -67,23 +67,26 @@ namespace Prism.Events
 
         protected void InternalPublish(params object[] arguments)
         {
-            List<Subscription> subscriptions;
+            var actions = new List<KeyValuePair<ThreadOption, Delegate>>();
             lock (_subscriptions)
             {
-                // Subscribers whose target was collected are dropped here.
-                _subscriptions.RemoveAll(s => s.GetAction() == null);
-                subscriptions = new List<Subscription>(_subscriptions);
-            }
-
-            foreach (var subscription in subscriptions)
-            {
-                var action = subscription.GetAction();
-                if (action == null)
+                foreach (var subscription in _subscriptions)
                 {
-                    continue;
+                    var liveAction = subscription.GetAction();
+                    if (liveAction != null)
+                    {
+                        actions.Add(new KeyValuePair<ThreadOption, Delegate>(subscription.ThreadOption, liveAction));
+                    }
                 }
 
-                switch (subscription.ThreadOption)
+                // Subscribers whose target was collected are dropped here.
+                _subscriptions.RemoveAll(s => s.IsCollected);
+            }
+
+            foreach (var pair in actions)
+            {
+                var action = pair.Value;
+                switch (pair.Key)
                 {
                     case ThreadOption.UIThread when SynchronizationContext != null:
                         SynchronizationContext.Send(_ => action.DynamicInvoke(arguments), null);
@@ -126,6 +129,8 @@ namespace Prism.Events
             internal ThreadOption ThreadOption { get; }
 
             internal SubscriptionToken Token { get; } = new SubscriptionToken();
+
+            internal bool IsCollected => _action == null && !_target.IsAlive;
 
             internal Delegate GetAction()
             {

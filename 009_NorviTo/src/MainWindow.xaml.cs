@@ -1,9 +1,12 @@
 using System.Windows;
+using Common.ImageLogic.ImageLogics.ImageContainer;
 using Common.Infrastructure.Enums;
 using Common.Infrastructure.Events;
 using Common.Infrastructure.Events.CommonEvents;
 using Common.Infrastructure.Events.CommonEvents.ImagesListEvents;
 using Common.Infrastructure.Events.CommonEvents.NavigationEvents;
+using Common.Infrastructure.ImageLogics;
+using Common.Infrastructure.Interfaces;
 using Prism.Events;
 using Seldaza.ImageView.Views;
 using Seldaza.UI.Helpers;
@@ -17,20 +20,22 @@ namespace NorviTo
     public partial class MainWindow : Window
     {
         private readonly IEventAggregator _eventAggregator;
-        private readonly SingleImageView _singleImageView;
+        private SingleImageView _singleImageView;
 
         public MainWindow()
         {
             InitializeComponent();
             _eventAggregator = EventContainer.EventInstance.EventAggregator;
 
-            _singleImageView = new SingleImageView { Visibility = Visibility.Collapsed };
-            PageHost.Children.Add(_singleImageView);
-
             _eventAggregator.GetEvent<SingleImageLoaded>().Subscribe(ShowImageView, ThreadOption.UIThread);
             _eventAggregator.GetEvent<NavigateToModule>().Subscribe(OnNavigateToModule, ThreadOption.UIThread);
+            _eventAggregator.GetEvent<ImageAddFinished>().Subscribe(OnImageAddFinished, ThreadOption.UIThread);
         }
 
+        /// <summary>
+        /// PageSlider is published before its photos are counted and loaded; the image view comes
+        /// with the first of them (OnImageAddFinished).
+        /// </summary>
         private void OnNavigateToModule(NavigateModuleNamesEnum module)
         {
             switch (module)
@@ -38,10 +43,20 @@ namespace NorviTo
                 case NavigateModuleNamesEnum.PageLogo:
                     ShowPage(false);
                     break;
-                case NavigateModuleNamesEnum.PageSlider:
-                    ShowPage(true);
-                    break;
             }
+        }
+
+        /// <summary>
+        /// This program has no slider page: as its host, the first photo loaded in Multi mode is
+        /// selected and shown (in Single mode ImportModel selects it).
+        /// </summary>
+        private void OnImageAddFinished(IFullImage image)
+        {
+            if (ApplicationState.Instance.CurrentMode != ApplicationModesEnum.Multi || AllImages.InstanceGet.GetSelectedFullImage() != null)
+                return;
+
+            AllImages.InstanceSet.SelectImage(image);
+            ShowPage(true);
         }
 
         private void ShowImageView()
@@ -49,10 +64,21 @@ namespace NorviTo
             ShowPage(true);
         }
 
+        /// <summary>
+        /// The image view is made when it is first shown, after the import has set the mode and
+        /// selected the photo, which its view model reads once.
+        /// </summary>
         private void ShowPage(bool isImageView)
         {
+            if (isImageView && _singleImageView == null)
+            {
+                _singleImageView = new SingleImageView();
+                PageHost.Children.Add(_singleImageView);
+            }
+
             ImportPage.Visibility = isImageView ? Visibility.Collapsed : Visibility.Visible;
-            _singleImageView.Visibility = isImageView ? Visibility.Visible : Visibility.Collapsed;
+            if (_singleImageView != null)
+                _singleImageView.Visibility = isImageView ? Visibility.Visible : Visibility.Collapsed;
             _eventAggregator.GetEvent<ImportMoreVisibilityEvent>().Publish(isImageView);
         }
 

@@ -46,6 +46,12 @@ namespace Common.ImageExport
                 {
                     var filePath = NamingHelper.GetFilePath(image, parameters, parameters.CanOverwrite, imageIndex++, PluginManager.Instance);
                     var size = ResizeHelper.GetSize(image.OriginalSize, parameters, isFreeVersion);
+                    // The engine renders a size with no positive side at full size, past the free
+                    // version's cap, so there the capped original size is rendered instead.
+                    if (isFreeVersion && size.Width <= 0 && size.Height <= 0)
+                    {
+                        size = ResizeHelper.GetSize(image.OriginalSize, new ExportParameters(), true);
+                    }
                     var renderedImage = await loader.GetFitToScreenImage(image.OriginalUri.OriginalString, CancellationToken.None, size.Width, size.Height, image.ProcessAmount, false);
                     if (renderedImage?.ProcessedImage != null)
                     {

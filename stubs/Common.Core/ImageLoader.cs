@@ -1,6 +1,7 @@
 // Stand-in for the imaging engine's loader (Common.Core): it decodes through WPF's imaging codecs
 // and does no enhancement of its own.
 using System;
+using System.IO;
 using System.Windows.Media.Imaging;
 using Common.Core.MiplModels;
 using Size = System.Drawing.Size;
@@ -33,12 +34,16 @@ namespace Common.Core
         public MiplImage Image { get; private set; }
 
         /// <summary>
-        /// Reads the pixel size from the file's first frame without decoding the pixels.
+        /// Reads the pixel size from the file's first frame without decoding the pixels, through a
+        /// stream that is closed at once, so the photo is not held open.
         /// </summary>
         public Size GetOriginalSize()
         {
-            var frame = BitmapDecoder.Create(_uri, BitmapCreateOptions.DelayCreation, BitmapCacheOption.None).Frames[0];
-            return new Size(frame.PixelWidth, frame.PixelHeight);
+            using (var stream = File.OpenRead(_uri.LocalPath))
+            {
+                var frame = BitmapDecoder.Create(stream, BitmapCreateOptions.DelayCreation, BitmapCacheOption.None).Frames[0];
+                return new Size(frame.PixelWidth, frame.PixelHeight);
+            }
         }
 
         /// <summary>

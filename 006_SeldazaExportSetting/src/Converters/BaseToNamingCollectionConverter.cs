@@ -26,7 +26,7 @@ namespace Seldaza.ExportSetting.Converters
                         NamingEnum.COUNTER,
                         NamingEnum.TIMESTAMP
                     };
-                // A sequence name allows only counter placements.
+                // LETTERS allows only the case modes: LEAVE_AS_IT_IS, UPPER_CASE and LOWER_CASE.
                 case BaseNamingEnum.LETTERS:
                     return new List<NamingEnum>()
                     {

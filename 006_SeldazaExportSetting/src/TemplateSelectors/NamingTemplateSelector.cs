@@ -22,8 +22,8 @@ namespace Seldaza.ExportSetting.TemplateSelectors
                 return EmptyDataTemplate;
             }
 
-            // Prefix, None and the counter-sequence modes have no extra input and get the empty
-            // template.
+            // NONE, FILE_NAME and the case modes (LEAVE_AS_IT_IS, UPPER_CASE, LOWER_CASE) have no
+            // extra input and get the empty template.
             switch ((NamingEnum)item)
             {
                 case NamingEnum.COUNTER:

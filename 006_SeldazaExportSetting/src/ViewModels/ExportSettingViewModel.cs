@@ -374,8 +374,8 @@ namespace Seldaza.ExportSetting.ViewModels
             temp.Resize = ResizeEnum.ORIGINAL;
             temp.CustomName = FileName;
 
-            // Both branches force SpecifiedName; only the suffix mode depends on whether a file
-            // name exists.
+            // Both branches force BASE; only the Naming mode (NONE or CUSTOM_TEXT) depends on
+            // whether a file name exists.
             if (string.IsNullOrEmpty(FileName))
             {
                 temp.Naming = NamingEnum.NONE;

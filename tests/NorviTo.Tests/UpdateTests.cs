@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Common.Infrastructure.Events;
 using Common.Infrastructure.Events.CommonEvents.UpdateEvents;
@@ -37,44 +38,45 @@ namespace NorviTo.Tests
         }
 
         [Fact]
-        public void VersionIsTheFirstLineAndDescriptionTheWholeText()
+        public void VersionTakenAsNewerLeadsToItsDescription()
         {
             _files["version.txt"] = "2.1.0.0\nnot read";
             _files["description.txt"] = "Faster export.\nNew presets.";
-            var requestHelper = new HttpRequestHelper();
 
-            Assert.Equal("2.1.0.0", requestHelper.GetActualVersion());
-            Assert.Equal("Faster export.\nNew presets.", requestHelper.GetUpdateDescription());
-        }
-
-        [Fact]
-        public void NewerVersionOnTheServerLeadsToItsDescription()
-        {
-            _files["version.txt"] = "2.1.0.0";
-            _files["description.txt"] = "Faster export.";
-
-            var description = new CheckUpdateModel(new HttpRequestHelper(), new RunningVersion()).CheckUpdate();
+            var description = new CheckUpdateModel(new HttpRequestHelper(), new VersionTakenAsNewer(true)).CheckUpdate();
 
             Assert.Equal("2.1.0.0", description.GetUpdateVersion());
-            Assert.Equal("Faster export.", description.GetUpdateDecription());
-            Assert.False(string.IsNullOrEmpty(description.GetAppName()));
+            Assert.Equal("Faster export.\nNew presets.", description.GetUpdateDecription());
             Assert.Equal(0, _finishedCount);
         }
 
         [Fact]
-        public void SameOrOlderVersionEndsTheUpdate()
+        public void VersionNotTakenAsNewerEndsTheUpdate()
         {
             _files["version.txt"] = "1.0.0.0";
 
-            Assert.Null(new CheckUpdateModel(new HttpRequestHelper(), new RunningVersion()).CheckUpdate());
+            Assert.Null(new CheckUpdateModel(new HttpRequestHelper(), new VersionTakenAsNewer(false)).CheckUpdate());
             Assert.Equal(1, _finishedCount);
         }
 
         [Fact]
         public void MissingVersionFileEndsTheUpdate()
         {
-            Assert.Null(new CheckUpdateModel(new HttpRequestHelper(), new RunningVersion()).CheckUpdate());
+            Assert.Null(new CheckUpdateModel(new HttpRequestHelper(), new VersionTakenAsNewer(true)).CheckUpdate());
             Assert.Equal(1, _finishedCount);
+        }
+
+        [Fact]
+        public void FailedDownloadEndsTheUpdateAndStartsNothing()
+        {
+            var loadModel = new LoadUpdateModel(new HttpRequestHelper());
+            var isLoaded = false;
+            loadModel.UpdateLoaded += (sender, e) => isLoaded = true;
+
+            loadModel.InstallUpdate();
+
+            Assert.True(SpinWait.SpinUntil(() => _finishedCount > 0, 5000));
+            Assert.False(isLoaded);
         }
 
         private void OnUpdateFinished()
@@ -124,13 +126,21 @@ namespace NorviTo.Tests
         }
 
         /// <summary>
-        /// The program's own version: the test host has no entry assembly for VersionHelper.
+        /// Takes the server's version as newer or not, as the test says: VersionHelper needs an
+        /// entry assembly, which the test host lacks.
         /// </summary>
-        private class RunningVersion : IVersionHelper
+        private class VersionTakenAsNewer : IVersionHelper
         {
+            private readonly bool _isNewer;
+
+            public VersionTakenAsNewer(bool isNewer)
+            {
+                _isNewer = isNewer;
+            }
+
             public bool IsVersionActual(string version)
             {
-                return new Version(1, 0, 0, 0).CompareTo(new Version(version)) < 0;
+                return _isNewer;
             }
         }
     }

@@ -153,7 +153,7 @@ namespace Common.Update.Helpers
 
         private void OnWorkCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            _eventAggregator.GetEvent<LoadingFinished>().Publish();
+            _eventAggregator.GetEvent<LoadingFinished>().Publish(e.Error == null && !e.Cancelled);
         }
 
         private void OnProgressChanged(object sender, ProgressChangedEventArgs e)

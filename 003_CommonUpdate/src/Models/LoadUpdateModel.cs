@@ -56,17 +56,21 @@ namespace Common.Update.Models
 
         /// <summary>
         /// A download that was stopped because the update ended also finishes; its file is not
-        /// started.
+        /// started. Nor is anything started after a failed download: the update ends.
         /// </summary>
-        private void OnLoadingFinished()
+        private void OnLoadingFinished(bool isLoaded)
         {
             if (_isFinished)
             {
                 return;
             }
 
-            UpdateLoaded?.Invoke(this, EventArgs.Empty);
-            Process.Start(_requestHelper.GetDownloadPath());
+            if (isLoaded)
+            {
+                UpdateLoaded?.Invoke(this, EventArgs.Empty);
+                Process.Start(_requestHelper.GetDownloadPath());
+            }
+
             FinishUpdating();
         }
 

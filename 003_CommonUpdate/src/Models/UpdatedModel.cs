@@ -26,6 +26,11 @@ namespace Common.Update.Models
         /// </summary>
         internal bool IsFirstStartAfterUpdate()
         {
+            if (string.IsNullOrEmpty(Settings.Default.LastVersion))
+            {
+                Settings.Default.Upgrade();
+            }
+
             var lastVersion = Settings.Default.LastVersion;
             var currentVersion = GetApplicationVersion();
             if (lastVersion == currentVersion)

@@ -40,14 +40,18 @@ namespace Common.Update.Views
             base.OnClosed(e);
             if (!_isUpdateFinished)
             {
+                _isUpdateFinished = true;
                 EventContainer.EventInstance.EventAggregator.GetEvent<UpdateFinished>().Publish();
             }
         }
 
         private void OnUpdateFinished(object sender, EventArgs e)
         {
-            _isUpdateFinished = true;
-            Close();
+            if (!_isUpdateFinished)
+            {
+                _isUpdateFinished = true;
+                Close();
+            }
         }
     }
 }

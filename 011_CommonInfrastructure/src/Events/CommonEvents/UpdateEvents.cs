@@ -9,7 +9,10 @@ namespace Common.Infrastructure.Events.CommonEvents.UpdateEvents
     /// </summary>
     public class LoadingStarted : PubSubEvent<double> { }
 
-    public class LoadingFinished : PubSubEvent { }
+    /// <summary>
+    /// Whether the installer was downloaded: false when the download failed or was stopped.
+    /// </summary>
+    public class LoadingFinished : PubSubEvent<bool> { }
 
     /// <summary>
     /// The megabytes downloaded so far.

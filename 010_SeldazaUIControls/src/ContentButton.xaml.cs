@@ -144,13 +144,15 @@ namespace Seldaza.UI.Controls
 
         void OnTextChanged()
         {
-            Size size = TextHelper.GetTextSize(this, Text);
+            // A null Text, as from a binding whose source value is null, is measured as empty.
+            string text = Text ?? string.Empty;
+            Size size = TextHelper.GetTextSize(this, text);
             // The label is 2.75 times the text height, so text 16 units tall gives a label 44
             // high.
             double height = size.Height * 2.75;
             // Width comes from the character count, not the measured text: "Crop" gives 4 * 13.5 +
             // 30 = 84.
-            double width = Text.Length * 13.5 + 30;
+            double width = text.Length * 13.5 + 30;
             // Re-assigning Width to itself stores the current, possibly animated, width as the
             // local value before the animation clock is removed. After that the new local width
             // can take effect.

@@ -19,7 +19,7 @@ namespace NorviTo.Tests
         [InlineData(BaseNamingEnum.PREFIX, NamingEnum.FILE_NAME, "Photo_Photo")]
         [InlineData(BaseNamingEnum.BASE, NamingEnum.CUSTOM_TEXT, "Holiday")]
         [InlineData(BaseNamingEnum.SUFFIX, NamingEnum.CUSTOM_TEXT, "Photo_Holiday")]
-        [InlineData(BaseNamingEnum.PREFIX, NamingEnum.COUNTER, "07_Photo")]
+        [InlineData(BaseNamingEnum.PREFIX, NamingEnum.COUNTER, "7_Photo")]
         [InlineData(BaseNamingEnum.LETTERS, NamingEnum.UPPER_CASE, "PHOTO")]
         [InlineData(BaseNamingEnum.LETTERS, NamingEnum.LOWER_CASE, "photo")]
         [InlineData(BaseNamingEnum.BASE, NamingEnum.UPPER_CASE, "Photo")]
@@ -72,6 +72,10 @@ namespace NorviTo.Tests
         public void GeneratedFileNameDropsFolderAndExtensionAndAddsTheFirstFreeNumber()
         {
             Assert.Equal("photo_2", NamingHelper.GenerateFileName(Path.Combine("folder", "photo.jpg")));
+
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "NorviTo.Tests", Path.GetRandomFileName())).FullName;
+            File.WriteAllText(Path.Combine(folder, "photo_2.jpg"), "");
+            Assert.Equal("photo_3", NamingHelper.GenerateFileName(Path.Combine(folder, "photo.jpg")));
         }
     }
 
@@ -104,6 +108,7 @@ namespace NorviTo.Tests
             Assert.Equal(new Size(1200, 900), Resize(4000, 3000, ResizeEnum.LONG_EDGE, edge: 1200));
             Assert.Equal(new Size(900, 1200), Resize(3000, 4000, ResizeEnum.LONG_EDGE, edge: 1200));
             Assert.Equal(new Size(1200, 1200), Resize(3000, 3000, ResizeEnum.LONG_EDGE, edge: 1200));
+            Assert.Equal(new Size(1000, 266), Resize(3000, 800, ResizeEnum.LONG_EDGE, isNotEnlarge: true, edge: 1000));
         }
 
         [Fact]
@@ -116,7 +121,7 @@ namespace NorviTo.Tests
         [Fact]
         public void DoNotEnlargeLeavesSmallerImagesAlone()
         {
-            Assert.Equal(new Size(3000, 800), Resize(3000, 800, ResizeEnum.LONG_EDGE, isNotEnlarge: true, edge: 1000));
+            Assert.Equal(new Size(800, 600), Resize(800, 600, ResizeEnum.LONG_EDGE, isNotEnlarge: true, edge: 1000));
             Assert.Equal(new Size(1000, 750), Resize(800, 600, ResizeEnum.LONG_EDGE, edge: 1000));
             Assert.Equal(new Size(800, 600), Resize(800, 600, ResizeEnum.DIMENSIONS, isNotEnlarge: true, dimensionLong: 1920, dimensionShort: 1080));
         }
@@ -130,9 +135,10 @@ namespace NorviTo.Tests
         }
 
         [Fact]
-        public void SquareImagesTakeTheLongerDimensionEvenWhenThatEnlarges()
+        public void SquareImagesTakeTheLongerDimensionUnlessThatEnlarges()
         {
-            Assert.Equal(new Size(1920, 1920), Resize(1000, 1000, ResizeEnum.DIMENSIONS, isNotEnlarge: true, dimensionLong: 1920, dimensionShort: 1080));
+            Assert.Equal(new Size(1920, 1920), Resize(1000, 1000, ResizeEnum.DIMENSIONS, dimensionLong: 1920, dimensionShort: 1080));
+            Assert.Equal(new Size(1000, 1000), Resize(1000, 1000, ResizeEnum.DIMENSIONS, isNotEnlarge: true, dimensionLong: 1920, dimensionShort: 1080));
         }
     }
 

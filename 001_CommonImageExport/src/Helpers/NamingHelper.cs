@@ -23,7 +23,9 @@ namespace Common.ImageExport.Helpers
             switch (parameters.Naming)
             {
                 case NamingEnum.COUNTER:
-                    customValue = parameters.Counter + fileIndex;
+                    // A numeric start value is counted on, keeping its width: "001" gives "001",
+                    // "002" and so on; any other text gets the index appended.
+                    customValue = int.TryParse(parameters.Counter, out int counter) ? (counter + fileIndex).ToString("D" + parameters.Counter.Length) : parameters.Counter + fileIndex;
                     break;
                 case NamingEnum.CUSTOM_TEXT:
                     customValue = parameters.CustomName;
@@ -110,7 +112,7 @@ namespace Common.ImageExport.Helpers
 
             if (File.Exists(filePath) && !doOverwrite)
             {
-                imageName = GenerateFileName(imageName);
+                imageName = GenerateFileName(filePath);
                 filePath = GetFilePath(parameters, imageName, extention);
             }
 
@@ -129,8 +131,8 @@ namespace Common.ImageExport.Helpers
         }
 
         /// <summary>
-        /// Strips directory and extension, then tries suffixes _2 to _99; if File.Exists reports
-        /// all of them taken, the _99 name is returned.
+        /// Strips directory and extension, then tries suffixes _2 to _99 in the file's folder with
+        /// its extension; if all of them are taken, the _99 name is returned.
         /// </summary>
         public static string GenerateFileName(string filePath)
         {
@@ -144,7 +146,7 @@ namespace Common.ImageExport.Helpers
             {
                 dublicatePath = string.Format("{0}_{1}", fileName, counter);
 
-                if (!File.Exists(dublicatePath))
+                if (!File.Exists(Path.Combine(Path.GetDirectoryName(filePath), dublicatePath + Path.GetExtension(filePath))))
                 {
                     break;
                 }

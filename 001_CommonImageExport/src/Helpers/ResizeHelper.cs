@@ -48,18 +48,17 @@ namespace Common.ImageExport.Helpers
                             originalSize.Width = currentAspectRatio == currentRatio ? secondDimension : (int)(firstDimension / currentAspectRatio);
                         }
                     }
-                    else
+                    else if (!parameters.IsNotEnlarge || (originalSize.Width >= firstDimension && originalSize.Height >= secondDimension))
                     {
-                        // A square source becomes firstDimension on both sides without checking
-                        // IsNotEnlarge.
+                        // A square source becomes firstDimension on both sides.
                         originalSize.Width = firstDimension;
                         originalSize.Height = firstDimension;
                     }
                     break;
                 case ResizeEnum.LONG_EDGE:
-                    // With IsNotEnlarge, both sides must reach Edge, so 3000x800 with Edge 1000
-                    // stays as it is.
-                    if (!parameters.IsNotEnlarge || (originalSize.Height >= parameters.Edge && originalSize.Width >= parameters.Edge))
+                    // With IsNotEnlarge, the long side must reach Edge, so 3000x800 with Edge 1000
+                    // gives 1000x266 and 800x600 stays as it is.
+                    if (!parameters.IsNotEnlarge || (originalSize.Height >= parameters.Edge || originalSize.Width >= parameters.Edge))
                     {
                         if (originalSize.Width > originalSize.Height)
                         {

@@ -126,10 +126,10 @@ namespace Common.ImageLoader.Models
 
             var lensCorrectionImage = UpdateLensCorrection(processor, imageSize, useLensCorrection, image, processingSize);
 
-            // Layer 1 is the image and layer 2 holds lens correction when enabled, so the preset
-            // goes on layer 3; otherwise it takes layer 2. This must match the layer index used in
-            // UpdateLensCorrection.
-            uint adjustmentLayer = (uint)(useLensCorrection ? 3 : 2);
+            // Layer 1 is the image and layer 2 holds lens correction when it was added, so the
+            // preset goes on layer 3; otherwise it takes layer 2. This must match the condition and
+            // layer index used in UpdateLensCorrection.
+            uint adjustmentLayer = (uint)(useLensCorrection && _isRaw ? 3 : 2);
             string presetPath = _isRaw ? _rawPresetPath : _jpgPresetPath;
             processor.UsePreset(presetPath, image, adjustmentLayer, useColorTemperature);
             // amount sets the preset layer's opacity; 1 gives the full preset strength, and
@@ -157,8 +157,7 @@ namespace Common.ImageLoader.Models
         private System.Windows.Media.Imaging.BitmapSource UpdateLensCorrection(ProcessorWrapper processor, Size imageSize, bool useLensCorrection, MiplImage image, Size processingSize)
         {
             // Lens correction runs only when both the setting is on and the file is RAW or TIFF; a
-            // JPEG with the setting on still shifts the preset to layer 3 while layer 2 is never
-            // added.
+            // JPEG keeps the preset on layer 2.
             if (useLensCorrection && _isRaw)
             {
                 processor.AddAdjustmentLayer(2);

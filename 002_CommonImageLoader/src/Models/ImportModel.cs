@@ -161,7 +161,7 @@ namespace Common.ImageLoader.Models
                 }
                 else
                 {
-                    OnPreviewLoadingFailed(filePath, count);
+                    OnPreviewLoadingFailed(filePath, ref count);
                 }
                 // A path is reported as failed whenever the loader left an error message, even if
                 // an image came back.
@@ -177,15 +177,13 @@ namespace Common.ImageLoader.Models
             return errorFilePaths;
         }
 
-        private void OnPreviewLoadingFailed(string filePath, int count)
+        private void OnPreviewLoadingFailed(string filePath, ref int count)
         {
             _eventAggregator.GetEvent<ImageAddFailed>().Publish(filePath);
             var fullImage = _getAllImages.GetAllFullImages()
                 .FirstOrDefault(img => img.OriginalUri.OriginalString == filePath);
             _setAllImages.DeleteImage(fullImage);
-            // The decrement applies to this method's copy of count only, so after several failures
-            // each call publishes the original total minus one; HandleImagesCount later sets the
-            // true count.
+            // The caller's count is decremented, so each failure lowers the published total by one.
             _setAllImages.SetImagesCount(--count, false);
         }
 

@@ -126,7 +126,7 @@ namespace Common.Update.Helpers
                         fstream.Write(buffer, 0, bytesSize);
                         bytesSize = stream.Read(buffer, 0, buffer.Length);
                         _loadingWorker.ReportProgress(0);
-                        _progress += 4096.0 / 1000000;
+                        _progress = fstream.Position / 1000000.0;
                     }
                 }
             }

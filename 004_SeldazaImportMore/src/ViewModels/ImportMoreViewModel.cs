@@ -123,6 +123,7 @@ namespace Seldaza.ImportMore.ViewModels
             ImportMoreIsVisible = textWidth <= leftRightMargins && !_plugin.IsPluginMode;
             // Copied to shared state so other components can read it.
             StateHelper.ImportMoreIsVisible = ImportMoreIsVisible;
+            ImportMoreCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
@@ -166,7 +167,7 @@ namespace Seldaza.ImportMore.ViewModels
         {
             string title = "Something went wrong".Translate();
             string streszText = "No stress. Let’s try again.".Translate();
-            _messageBoxWorker.ShowMessage(streszText, title);
+            _messageBoxWorker.ShowMessage(string.Format("{0}{1}{2}", message, System.Environment.NewLine, streszText), title);
         }
 
         /// <summary>

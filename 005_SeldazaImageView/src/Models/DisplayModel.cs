@@ -220,12 +220,13 @@ namespace Seldaza.ImageView.Models
 			{
 				return;
 			}
-			// Each selection gets a fresh source; the lambda reads the field when it runs, so a
-			// very quick second selection can hand this load the newer token.
+			// Each selection gets a fresh source, and its token is taken now, so a very quick second
+			// selection cancels this load and cannot hand it the newer token.
 			_cancellationTokenSource = new CancellationTokenSource();
+			var token = _cancellationTokenSource.Token;
 			// The thumbnail is shown at once while the full preview loads in the background.
 			RaiseThumbnailLoaded(fullImage);
-			Task.Run(async () => await _imageLoader.GetFitToScreenImagesAsync(fullImage, _cancellationTokenSource.Token));
+			Task.Run(async () => await _imageLoader.GetFitToScreenImagesAsync(fullImage, token));
 		}
 
 		private void OnSelectedImageChanged(IFullImage fullImage)
@@ -392,7 +393,7 @@ namespace Seldaza.ImageView.Models
 			// Creates an empty bitmap of the given pixel size at the element's current DPI;
 			// nothing is drawn into it before it is raised.
 			var renderTargetBitmap = new RenderTargetBitmap(pixelWidth, pixelHeight,
-				dpiScale.DpiScaleX, dpiScale.DpiScaleY, PixelFormats.Default);
+				dpiScale.PixelsPerInchX, dpiScale.PixelsPerInchY, PixelFormats.Default);
 			
             ImageRenderedForNewDpi?.Invoke(BitmapFrame.Create(renderTargetBitmap));
 		}

@@ -127,7 +127,8 @@ namespace Seldaza.ImageView.Models
 			{
 				return;
 			}
-			Task.Run(async () => await _imageLoader.GetFitToScreenImagesAsync(fullImage, _cancellationTokenSource.Token, amount, isOnlyThumbnail));
+			var token = _cancellationTokenSource.Token;
+			Task.Run(async () => await _imageLoader.GetFitToScreenImagesAsync(fullImage, token, amount, isOnlyThumbnail));
 		}
 		#endregion
 

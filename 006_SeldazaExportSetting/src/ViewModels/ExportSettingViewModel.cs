@@ -311,17 +311,17 @@ namespace Seldaza.ExportSetting.ViewModels
 
         private void OnBrowse()
         {
-            FolderBrowserDialog fdBasic = new FolderBrowserDialog();
-
-
-            if (!string.IsNullOrEmpty(Path) && Directory.Exists(Path))
+            using (FolderBrowserDialog fdBasic = new FolderBrowserDialog())
             {
-                fdBasic.SelectedPath = Path;
-            }
+                if (!string.IsNullOrEmpty(Path) && Directory.Exists(Path))
+                {
+                    fdBasic.SelectedPath = Path;
+                }
 
-            if (fdBasic.ShowDialog() == DialogResult.OK)
-            {
-                Path = fdBasic.SelectedPath;
+                if (fdBasic.ShowDialog() == DialogResult.OK)
+                {
+                    Path = fdBasic.SelectedPath;
+                }
             }
         }
 
@@ -340,11 +340,12 @@ namespace Seldaza.ExportSetting.ViewModels
             SelectedPreset.IsCreated = true;
 
             UserPresetCollection.Add(SelectedPreset);
+            SaveCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
-        /// Only one unaccepted, newly created preset may exist at a time. CanExecute is not
-        /// re-queried here after adding or accepting a preset.
+        /// Only one unaccepted, newly created preset may exist at a time. CanExecute is re-queried
+        /// after adding, accepting or removing a preset.
         /// </summary>
         private bool CanSave()
         {
@@ -420,6 +421,7 @@ namespace Seldaza.ExportSetting.ViewModels
 
             UserPresetCollection.Remove(preset);
             RefreshUserData();
+            SaveCommand.RaiseCanExecuteChanged();
             // Falls back to the first default preset when no user presets remain; with both lists
             // empty, the selection becomes null.
             SelectedPreset = UserPresetCollection.Count > 0
@@ -438,6 +440,7 @@ namespace Seldaza.ExportSetting.ViewModels
             preset.IsCreated = false;
 
             RefreshUserData();
+            SaveCommand.RaiseCanExecuteChanged();
         }
 
         private void RefreshUserData()

@@ -319,10 +319,10 @@ namespace Seldaza.ExportSetting.Models {
         /// </summary>
         private bool SaveData<T>(T data, string path) {
             try {
-                // The old file is removed before the new content is written. If encryption or the
-                // write then fails, the previous data is gone and the method returns false.
-                File.Delete(path);
+                // The new content is encrypted before the old file is removed, so a failed
+                // encryption keeps the previous data; a failed write loses it and returns false.
                 string jsonSetting = EncodingTool.Encrypt(WebTool.GetJsonFromObject(data));
+                File.Delete(path);
                 File.WriteAllText(path, jsonSetting);
                 return true;
             }

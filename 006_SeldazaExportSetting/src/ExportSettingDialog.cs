@@ -1,11 +1,6 @@
-#pragma warning disable 1591
-
 namespace Seldaza.ExportSetting {
     
     
-    /// <summary>
-    /// ExportSettingDialog
-    /// </summary>
     public static class ExportSettingDialog {
         
         private static readonly Prism.Events.IEventAggregator _eventAggregator;
@@ -23,7 +18,7 @@ namespace Seldaza.ExportSetting {
         /// throws.
         /// </summary>
         public static void CloseDialog() {
-            ((Prism.Events.PubSubEvent)(ExportSettingDialog._eventAggregator.GetEvent<Common.Infrastructure.Events.CommonEvents.ExportEvents.HideExportSettingEvent>())).Publish();
+            ExportSettingDialog._eventAggregator.GetEvent<Common.Infrastructure.Events.CommonEvents.ExportEvents.HideExportSettingEvent>().Publish();
             ExportSettingDialog._dialogView.Close();
         }
         
@@ -35,7 +30,7 @@ namespace Seldaza.ExportSetting {
         public static void ShowDialog(Common.Infrastructure.Enums.ImageSelectionEnum imageSelectionEnum) {
             ExportSettingDialog.ImagesSelectionMode = imageSelectionEnum;
             ExportSettingDialog._dialogView = new Seldaza.ExportSetting.Views.ExportSettingView();
-            ((Prism.Events.PubSubEvent)(ExportSettingDialog._eventAggregator.GetEvent<Common.Infrastructure.Events.CommonEvents.NavigationEvents.ShowMainContent>())).Publish();
+            ExportSettingDialog._eventAggregator.GetEvent<Common.Infrastructure.Events.CommonEvents.NavigationEvents.ShowMainContent>().Publish();
             // Owner must be set before ShowDialog, because WPF does not allow it to change the
             // owner of a window that is already shown modally.
             ExportSettingDialog._dialogView.Owner = System.Windows.Application.Current.MainWindow;

@@ -7,9 +7,6 @@ namespace Seldaza.ExportSetting.Factories {
     using System.Collections.Generic;
     
     
-    /// <summary>
-    /// DefaultPresetFactory
-    /// </summary>
     public class DefaultPresetFactory {
         
         /// <summary>
@@ -20,7 +17,7 @@ namespace Seldaza.ExportSetting.Factories {
         /// 800×600 photo stays 800×600 under the first preset but becomes 500×375 under the second.
         /// </summary>
         public List<PresetItemViewModel> GetDefaultPresetCollection() {
-            List<PresetItemViewModel> defaultPresetCollection = new List<PresetItemViewModel>() {
+            return new List<PresetItemViewModel>() {
                     new PresetItemViewModel("WEB JPEG") {
                             BaseNaming=BaseNamingEnum.BASE,
                             Naming=NamingEnum.NONE,
@@ -40,7 +37,6 @@ namespace Seldaza.ExportSetting.Factories {
                             Edge=500,
                             IsNotEnlarge=true,
                     }};
-            return defaultPresetCollection;
         }
     }
 }

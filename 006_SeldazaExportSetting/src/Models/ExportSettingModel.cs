@@ -15,9 +15,6 @@ namespace Seldaza.ExportSetting.Models {
     using System.Threading.Tasks;
     
     
-    /// <summary>
-    /// ExportSettingModel
-    /// </summary>
     internal class ExportSettingModel {
         
         private readonly IEventAggregator _eventAggregator;
@@ -26,26 +23,18 @@ namespace Seldaza.ExportSetting.Models {
         
         private bool _isExporting;
         
-        /// <summary>
-        /// ExportSettingModel
-        /// </summary>
         internal ExportSettingModel() {
             this._eventAggregator = EventContainer.EventInstance.EventAggregator;
             this._exporter = Exporter.Instance;
             // Handlers run on the UI thread. Passing false keeps only a weak reference to this
             // model, so the subscription ends when the model is collected.
-            _eventAggregator.GetEvent<Common.Infrastructure.Events.CommonEvents.ApplicationEvents.ApplicationModeChanged>().Subscribe(new Action<ApplicationModesEnum>(this.RiseApplicationModeChanged), ThreadOption.UIThread, false);
+            _eventAggregator.GetEvent<Common.Infrastructure.Events.CommonEvents.ApplicationEvents.ApplicationModeChanged>().Subscribe(this.RiseApplicationModeChanged, ThreadOption.UIThread, false);
         }
         
         public Action<ApplicationModesEnum> ApplicationModeChanged;
         
         private void RiseApplicationModeChanged(ApplicationModesEnum applicationMode) {
-            // The delegate is copied to a local so that a handler removed between the null check
-            // and the call cannot cause a null call.
-            Action<ApplicationModesEnum> applicationModeChanged = this.ApplicationModeChanged;
-            if ((applicationModeChanged != null)) {
-                applicationModeChanged(applicationMode);
-            }
+            this.ApplicationModeChanged?.Invoke(applicationMode);
         }
         
         /// <summary>
@@ -56,8 +45,8 @@ namespace Seldaza.ExportSetting.Models {
             if (_isExporting) {
                 return;
             }
-            ((Prism.Events.PubSubEvent)(this._eventAggregator.GetEvent<Common.Infrastructure.Events.CommonEvents.ExportEvents.HideExportSettingEvent>())).Publish();
-            ((Prism.Events.PubSubEvent)(this._eventAggregator.GetEvent<Common.Infrastructure.Events.CommonEvents.NavigationEvents.HideMainContent>())).Publish();
+            this._eventAggregator.GetEvent<Common.Infrastructure.Events.CommonEvents.ExportEvents.HideExportSettingEvent>().Publish();
+            this._eventAggregator.GetEvent<Common.Infrastructure.Events.CommonEvents.NavigationEvents.HideMainContent>().Publish();
         }
         
         internal void ContinueExport(PresetItemViewModel currentPreset) {
@@ -73,7 +62,7 @@ namespace Seldaza.ExportSetting.Models {
             // task and never reaches this method. The selection mode and the free-version flag are
             // read here, at the moment the task starts.
             Task.Run(async () => await _exporter.Export(ExportSettingDialog.ImagesSelectionMode, LicensingModel.Instance.IsFreeVersion(), preset));
-            ((Prism.Events.PubSubEvent)(this._eventAggregator.GetEvent<Common.Infrastructure.Events.CommonEvents.ExportEvents.HideExportSettingEvent>())).Publish();
+            this._eventAggregator.GetEvent<Common.Infrastructure.Events.CommonEvents.ExportEvents.HideExportSettingEvent>().Publish();
             // The static CloseDialog publishes HideExportSettingEvent again before closing the
             // window. Subscribers therefore receive that event twice on the export path.
             ExportSettingDialog.CloseDialog();

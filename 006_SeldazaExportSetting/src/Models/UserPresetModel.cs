@@ -8,9 +8,6 @@ namespace Seldaza.ExportSetting.Models {
     using System.IO;
     
     
-    /// <summary>
-    /// UserPresetModel
-    /// </summary>
     public class UserPresetModel {
         
         private const string _userDataFileName = "prsts.dat";
@@ -23,14 +20,11 @@ namespace Seldaza.ExportSetting.Models {
         
         private readonly string _lastSettingsFilePath;
         
-        /// <summary>
-        /// UserPresetModel
-        /// </summary>
         public UserPresetModel() {
             // Settings live in the per-user roaming AppData folder, under a subfolder named by
             // AppTools.GetName().
-            string appData = global::System.Environment.GetFolderPath(global::System.Environment.SpecialFolder.ApplicationData);
-            this._settingsDirectory = global::System.IO.Path.Combine(appData, AppTools.GetName());
+            string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            this._settingsDirectory = Path.Combine(appData, AppTools.GetName());
             Directory.CreateDirectory(this._settingsDirectory);
             // Both paths are fixed when the object is built, so every instance reads and writes
             // the same two files.
@@ -64,9 +58,8 @@ namespace Seldaza.ExportSetting.Models {
         /// for the last settings.
         /// </summary>
         private T GetData<T>(string path) {
-            T result;
-            result = default(T);
-            if ((File.Exists(path) == false)) {
+            T result = default(T);
+            if (!File.Exists(path)) {
                 return result;
             }
             try {
@@ -96,8 +89,7 @@ namespace Seldaza.ExportSetting.Models {
         }
         
         private string GetSettingsFilePath(string settingsFileName) {
-            string path = global::System.IO.Path.Combine(this._settingsDirectory, settingsFileName);
-            return path;
+            return Path.Combine(this._settingsDirectory, settingsFileName);
         }
     }
 }

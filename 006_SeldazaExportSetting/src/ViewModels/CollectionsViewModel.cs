@@ -7,9 +7,6 @@ namespace Seldaza.ExportSetting.ViewModels {
     using System.Linq;
     
     
-    /// <summary>
-    /// CollectionsViewModel
-    /// </summary>
     public class CollectionsViewModel : ObservableItem {
         
         private List<BaseNamingEnum> _baseNamingCollection;
@@ -28,9 +25,6 @@ namespace Seldaza.ExportSetting.ViewModels {
         
         private List<CompressionEnum> _compressionCollection;
         
-        /// <summary>
-        /// CollectionsViewModel
-        /// </summary>
         public CollectionsViewModel() {
             this.Init();
         }
@@ -42,7 +36,7 @@ namespace Seldaza.ExportSetting.ViewModels {
             set {
                 // This is reference equality. Assigning the same list instance raises no change
                 // notification, even if its contents were altered.
-                if ((this._baseNamingCollection == value)) {
+                if (this._baseNamingCollection == value) {
                     return;
                 }
                 this._baseNamingCollection = value;
@@ -55,7 +49,7 @@ namespace Seldaza.ExportSetting.ViewModels {
                 return this._namingCollection;
             }
             set {
-                if ((this._namingCollection == value)) {
+                if (this._namingCollection == value) {
                     return;
                 }
                 this._namingCollection = value;
@@ -68,7 +62,7 @@ namespace Seldaza.ExportSetting.ViewModels {
                 return this._formatCollection;
             }
             set {
-                if ((this._formatCollection == value)) {
+                if (this._formatCollection == value) {
                     return;
                 }
                 this._formatCollection = value;
@@ -81,7 +75,7 @@ namespace Seldaza.ExportSetting.ViewModels {
                 return this._colorProfilesCollection;
             }
             set {
-                if ((this._colorProfilesCollection == value)) {
+                if (this._colorProfilesCollection == value) {
                     return;
                 }
                 this._colorProfilesCollection = value;
@@ -94,7 +88,7 @@ namespace Seldaza.ExportSetting.ViewModels {
                 return this._resizeCollection;
             }
             set {
-                if ((this._resizeCollection == value)) {
+                if (this._resizeCollection == value) {
                     return;
                 }
                 this._resizeCollection = value;
@@ -107,7 +101,7 @@ namespace Seldaza.ExportSetting.ViewModels {
                 return this._timestampCollection;
             }
             set {
-                if ((this._timestampCollection == value)) {
+                if (this._timestampCollection == value) {
                     return;
                 }
                 this._timestampCollection = value;
@@ -120,7 +114,7 @@ namespace Seldaza.ExportSetting.ViewModels {
                 return this._depthCollection;
             }
             set {
-                if ((this._depthCollection == value)) {
+                if (this._depthCollection == value) {
                     return;
                 }
                 this._depthCollection = value;
@@ -133,7 +127,7 @@ namespace Seldaza.ExportSetting.ViewModels {
                 return this._compressionCollection;
             }
             set {
-                if ((this._compressionCollection == value)) {
+                if (this._compressionCollection == value) {
                     return;
                 }
                 this._compressionCollection = value;
@@ -146,22 +140,14 @@ namespace Seldaza.ExportSetting.ViewModels {
         /// that order. A member added to any of these enums appears in its list automatically.
         /// </summary>
         private void Init() {
-            IEnumerable<BaseNamingEnum> baseNamingCollection = Enum.GetValues(typeof(BaseNamingEnum)).Cast<BaseNamingEnum>();
-            IEnumerable<NamingEnum> nameCollection = Enum.GetValues(typeof(NamingEnum)).Cast<NamingEnum>();
-            IEnumerable<FormatEnum> formatCollection = Enum.GetValues(typeof(FormatEnum)).Cast<FormatEnum>();
-            IEnumerable<ProfileEnum> colorProfileCollection = Enum.GetValues(typeof(ProfileEnum)).Cast<ProfileEnum>();
-            IEnumerable<ResizeEnum> resizeCollection = Enum.GetValues(typeof(ResizeEnum)).Cast<ResizeEnum>();
-            IEnumerable<TimestampEnum> timestampCollection = Enum.GetValues(typeof(TimestampEnum)).Cast<TimestampEnum>();
-            IEnumerable<DepthEnum> depthCollection = Enum.GetValues(typeof(DepthEnum)).Cast<DepthEnum>();
-            IEnumerable<CompressionEnum> compressionCollection = Enum.GetValues(typeof(CompressionEnum)).Cast<CompressionEnum>();
-            this.BaseNamingCollection = new List<BaseNamingEnum>(baseNamingCollection);
-            this.NamingCollection = new List<NamingEnum>(nameCollection);
-            this.FormatCollection = new List<FormatEnum>(formatCollection);
-            this.ColorProfileCollection = new List<ProfileEnum>(colorProfileCollection);
-            this.ResizeCollection = new List<ResizeEnum>(resizeCollection);
-            this.TimestampCollection = new List<TimestampEnum>(timestampCollection);
-            this.DepthCollection = new List<DepthEnum>(depthCollection);
-            this.CompressionCollection = new List<CompressionEnum>(compressionCollection);
+            this.BaseNamingCollection = new List<BaseNamingEnum>(Enum.GetValues(typeof(BaseNamingEnum)).Cast<BaseNamingEnum>());
+            this.NamingCollection = new List<NamingEnum>(Enum.GetValues(typeof(NamingEnum)).Cast<NamingEnum>());
+            this.FormatCollection = new List<FormatEnum>(Enum.GetValues(typeof(FormatEnum)).Cast<FormatEnum>());
+            this.ColorProfileCollection = new List<ProfileEnum>(Enum.GetValues(typeof(ProfileEnum)).Cast<ProfileEnum>());
+            this.ResizeCollection = new List<ResizeEnum>(Enum.GetValues(typeof(ResizeEnum)).Cast<ResizeEnum>());
+            this.TimestampCollection = new List<TimestampEnum>(Enum.GetValues(typeof(TimestampEnum)).Cast<TimestampEnum>());
+            this.DepthCollection = new List<DepthEnum>(Enum.GetValues(typeof(DepthEnum)).Cast<DepthEnum>());
+            this.CompressionCollection = new List<CompressionEnum>(Enum.GetValues(typeof(CompressionEnum)).Cast<CompressionEnum>());
         }
     }
 }

@@ -2,21 +2,13 @@ namespace Seldaza.ExportSetting.Views {
     using Seldaza.ExportSetting.ViewModels;
     using Seldaza.UI.Controls;
     using System;
-    using System.Diagnostics;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
-    using System.Windows.Markup;
     
     
-    /// <summary>
-    /// ExportSettingView
-    /// </summary>
     public partial class ExportSettingView : Seldaza.UI.Controls.CustomWindow {
         
-        /// <summary>
-        /// ExportSettingView
-        /// </summary>
         public ExportSettingView() {
             // The XAML is loaded before the view model is set, so bindings are resolved against
             // the new DataContext once it is assigned.

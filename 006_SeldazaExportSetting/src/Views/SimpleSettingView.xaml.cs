@@ -1,26 +1,14 @@
 namespace Seldaza.ExportSetting.Views {
-    using Seldaza.ExportSetting.ViewModels;
-    using Seldaza.UI.Controls;
-    using System;
-    using System.Diagnostics;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Input;
-    using System.Windows.Markup;
     
     
-    /// <summary>
-    /// SimpleSettingView
-    /// </summary>
     public partial class SimpleSettingView : System.Windows.Controls.UserControl {
         
         public event RoutedEventHandler AdvansedClick;
 
         public event RoutedEventHandler CancelClick;
         
-        /// <summary>
-        /// SimpleSettingView
-        /// </summary>
         public SimpleSettingView() {
             this.InitializeComponent();
         }

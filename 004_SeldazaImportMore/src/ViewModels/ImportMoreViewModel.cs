@@ -100,7 +100,7 @@ namespace Seldaza.ImportMore.ViewModels
                 CanExecuteImportMoreAction = RaiseCanExecuteImportMoreCommand,
                 ShowMessageError = ShowMessageError
             };
-            _importMoreModel.SingleImageSizeChanged += ImagesCountChanged;
+            _importMoreModel.SingleImageSizeChanged += OnSingleImageSizeChanged;
             ImportMoreText = "+ OPEN MORE...".Translate();
         }
 
@@ -108,7 +108,7 @@ namespace Seldaza.ImportMore.ViewModels
         /// Only the single-photo layout is handled here. With any other count the visibility is
         /// left as it was.
         /// </summary>
-        private void ImagesCountChanged(double singleImageWidth)
+        private void OnSingleImageSizeChanged(double singleImageWidth)
         {
             if (Common.ImageLogic.ImageLogics.ImageContainer.AllImages.InstanceGet.GetImagesCount() != 1)
             {

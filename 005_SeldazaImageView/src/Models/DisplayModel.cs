@@ -385,7 +385,7 @@ namespace Seldaza.ImageView.Models
 
 		#endregion
 
-		#region Nested Classes
+		#region Public Methods
 		public void DpiChanged(Image image, int pixelWidth, int pixelHeight)
 		{
 			var dpiScale = VisualTreeHelper.GetDpi(image);

@@ -54,7 +54,7 @@ namespace Seldaza.ImageView.Models
 
 		#endregion
 
-		#region Parameters
+		#region Fields
 		protected readonly IEventAggregator _eventAggregator;
 		protected readonly IProgressStatusCollection _progressStatusCollection;
 		#endregion

@@ -445,7 +445,7 @@ namespace Seldaza.ImageView.ViewModels
             ExportTitle = TranslatorExtension.Translate("Export").ToUpper();
             CancelTitle = TranslatorExtension.Translate("Cancel").ToUpper();
             DoneTitle = TranslatorExtension.Translate("Done").ToUpper();
-            ExportButtons = NewGetExportButtons();
+            ExportButtons = GetExportButtons();
 
             var mode = ApplicationState.Instance.CurrentMode;
             IsSingleImageMode = mode == ApplicationModesEnum.Single;
@@ -548,7 +548,7 @@ namespace Seldaza.ImageView.ViewModels
             System.Threading.Tasks.Task.Run(() => _model.ShowPluginExport());
         }
 
-        private IList<ButtonItem> NewGetExportButtons()
+        private IList<ButtonItem> GetExportButtons()
         {
             return new List<ButtonItem>
             {
